@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Boot : MonoBehaviour
+{
+
+	void Start ()
+	{
+		Application.LoadLevel ("title");
+	}
+	
+	void Update ()
+	{
+	
+	}
+}
