@@ -33,7 +33,7 @@ public class BuiMultipageSelect : Bui
 		pageCursol.Setup("PAGE "+(page+1).ToString()+"/"+pageSize.ToString());
 	}
 
-	public void Setup (string[] _item, int _initPos, int _cancelPos)
+	public void Setup (string[] _item, int _initPos, int _cancelPos = -1)
 	{
 		itemSize = _item.Length;
 		// Ceiling division, kept at least 1 so an empty list never divides by zero; 8 items at 3

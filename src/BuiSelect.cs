@@ -32,7 +32,7 @@ public class BuiSelect : Bui
 		return r;
 	}
 	
-	public void Setup (string[] _item, int _initPos, int _cancelPos, bool _cancelEnable=true)
+	public void Setup (string[] _item, int _initPos, int _cancelPos = -1, bool _cancelEnable=true)
 	{
 		itemSize = _item.Length;
 		Debug.Log ("[SelectGui]" + _item);

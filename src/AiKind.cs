@@ -1,0 +1,8 @@
+public enum AiKind
+{
+	stop,
+	walk,
+	trace,
+	escape,
+	fly
+}
