@@ -99,7 +99,7 @@ namespace UnityEngine
 		static void LoadNow(string name)
 		{
 			foreach (GameObject g in Scene()) {
-				if (g.transform.parent == null && !g.keep) DestroyNow(g);
+				if (g.transform.parent is null && !g.keep) DestroyNow(g);
 			}
 			Application.loadedLevelName = name;
 			Action build;
@@ -255,7 +255,7 @@ namespace UnityEngine
 		{
 			if (o.destroyed) return;
 			GameObject g = o as GameObject;
-			if (g != null) {
+			if (!(g is null)) {
 				foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.gameObject);
 				foreach (Component c in g.components.ToArray()) Kill(c);
 				g.transform.parent?.children.Remove(g.transform);
@@ -271,7 +271,7 @@ namespace UnityEngine
 		{
 			c.destroyed = true;
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null) {
+			if (!(b is null)) {
 				StopCoroutines(b, null);
 				behaviours.Remove(b);
 			}

@@ -44,6 +44,7 @@ namespace UnityEngine
 			return Engine.SceneComponents().FirstOrDefault(c => t.IsInstanceOfType(c));
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.SceneComponents().OfType<T>().ToArray(); }
 	}
 
 	public sealed class GameObject : Object
@@ -136,8 +137,8 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return _parent == null ? localPosition : _parent.position + localPosition; }
-			set { localPosition = _parent == null ? value : value - _parent.position; }
+			get { return _parent is null ? localPosition : _parent.position + localPosition; }
+			set { localPosition = _parent is null ? value : value - _parent.position; }
 		}
 
 		public Transform parent
@@ -152,7 +153,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal Transform Root() { return _parent == null ? this : _parent.Root(); }
+		internal Transform Root() { return _parent is null ? this : _parent.Root(); }
 
 		internal IEnumerable<Transform> Tree()
 		{
