@@ -312,10 +312,12 @@ namespace UnityEngine
 		#endregion
 
 		#region Triggers
-		// Overlapping boxes (x/y, strict) get OnTriggerEnter the first frame, then OnTriggerStay.
+		// Overlapping boxes (x/y, strict) get OnTriggerEnter the first frame, then OnTriggerStay;
+		// as in Unity, an object takes part from its first frame after Start.
 		static void Triggers()
 		{
-			BoxCollider[] cols = SceneComponents().OfType<BoxCollider>().ToArray();
+			BoxCollider[] cols = SceneComponents().OfType<BoxCollider>()
+				.Where(c => c.gameObject.components.OfType<MonoBehaviour>().All(b => b.started)).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < cols.Length; i++) {
 				for (int j = i + 1; j < cols.Length; j++) {

@@ -44,9 +44,10 @@ public static class World
 		return ((int)Math.Round(p.x / 16), (int)Math.Round(p.y / 16));
 	}
 
-	/// <summary>Puts the player on a tile, as a loaded save does.</summary>
+	/// <summary>Puts the player on a tile, as a loaded save does, with the keys let go.</summary>
 	public static void Teleport(int x, int y)
 	{
+		Idle(1);
 		Find<PlayerController>("Player").PositionSetup(x, y);
 		Idle(1);
 	}
