@@ -11,14 +11,19 @@ public static class World
 	public static StringWriter Log;
 	public static string SaveDir;
 
-	/// <summary>A new world at the level, its save folder empty, run until its opening fade is over.</summary>
-	public static void Start(string level, int frames = 40)
+	/// <summary>
+	/// A new world at the level, run until its opening fade is over; its save folder is a new empty
+	/// one unless the last world's saves are kept.
+	/// </summary>
+	public static void Start(string level, int frames = 40, bool keepSaves = false)
 	{
 		Log = new StringWriter();
 		Console.SetOut(Log);
 		Runner.Out = Log;
-		SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(SaveDir);
+		if (!keepSaves) {
+			SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(SaveDir);
+		}
 		Runner.Start(level, Path.Combine(SaveDir, "Data"));
 		Runner.Idle(frames);
 	}
