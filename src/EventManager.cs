@@ -156,6 +156,13 @@ public class EventManager : BuMonoBehaviour
 					yield return null;
 				}
 				break;
+			case "#statusmenu":
+				StatusMenu statusMenu = FindObjectOfType<StatusMenu> ();
+				statusMenu.Setup ();
+				while (statusMenu.Ffocus) {
+					yield return null;
+				}
+				break;
 			case "#backlogmenu":
 				BacklogMenu backlogMenu = FindObjectOfType<BacklogMenu> ();
 				backlogMenu.Setup ();

@@ -130,7 +130,9 @@ public class EventTests
 		float bottom = log.mes.localPosition.y;
 		World.Keys("UpArrow*10");
 		Assert.True(log.mes.localPosition.y < bottom);
-		World.Keys("X _1 X _1 X _1 X _10");
+		// The backlog looks at the keys every few frames.
+		for (int i = 0; i < 4 && log.Ffocus; i++) World.Keys("X _1");
+		World.Idle(5);
 		Assert.False(log.Ffocus);
 		Assert.False(EventManager.FeventWait);
 	}
