@@ -86,7 +86,7 @@ public static class Runner
 				for (int x = left; x < left + 20; x++) {
 					char c;
 					int id = m.GetTileIdAtPosition(new Vector3(x * 16, y * 16, 0), 1);
-					s.Append(things.TryGetValue((x, y), out c) ? c : id < 0 ? '.' : ".#H^D"[id]);
+					s.Append(things.TryGetValue((x, y), out c) ? c : id < 0 ? '.' : Levels.Tiles[id]);
 				}
 				s.AppendLine();
 			}

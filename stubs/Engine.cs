@@ -88,7 +88,7 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.InScene; }
+		static bool Live(MonoBehaviour b) { return !b.destroyed && b.gameObject.InScene; }
 
 		internal static IEnumerable<GameObject> Scene() { return objects.Where(g => g.InScene).ToArray(); }
 		internal static IEnumerable<Component> SceneComponents()
@@ -322,7 +322,7 @@ namespace UnityEngine
 			for (int i = 0; i < cols.Length; i++) {
 				for (int j = i + 1; j < cols.Length; j++) {
 					BoxCollider a = cols[i], b = cols[j];
-					Vector3 d = a.Center() - b.Center();
+					Vector3 d = a.transform.position - b.transform.position;
 					if (Mathf.Abs(d.x) >= (a.size.x + b.size.x) / 2 || Mathf.Abs(d.y) >= (a.size.y + b.size.y) / 2) continue;
 					string m = touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
 					now.Add((a, b));
@@ -350,7 +350,7 @@ namespace UnityEngine
 			for (; t != null && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					Type ft = f.FieldType;
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
 					if (typeof(Delegate).IsAssignableFrom(ft) || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Dictionary<,>))) continue;
 					yield return f;
 				}

@@ -55,7 +55,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -102,7 +101,6 @@ namespace UnityEngine
 		{
 			Engine.Send(this, method, value, options);
 		}
-		public void SendMessage(string method, SendMessageOptions options) { Engine.Send(this, method, null, options); }
 
 		public static GameObject Find(string name) { return Engine.Scene().FirstOrDefault(g => g.name == name); }
 		public static GameObject FindWithTag(string tag) { return Engine.Scene().FirstOrDefault(g => g.tag == tag); }
@@ -163,12 +161,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool started;
 
@@ -198,9 +191,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;

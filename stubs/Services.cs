@@ -98,7 +98,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	public class AudioSource : Behaviour
+	public class AudioSource : Component
 	{
 		public void PlayOneShot(AudioClip clip) { Debug.Log("[Sound]" + clip.name); }
 		public void Stop() { }
@@ -129,7 +129,6 @@ namespace UnityEngine
 			for (int j = 0; j < h; j++)
 				for (int i = 0; i < w; i++) pixels[(y + j) * width + x + i] = colors[j * w + i];
 		}
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -166,12 +165,9 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public Material sharedMaterial;
 		Material instance;
-		/// <summary>The renderer's own copy of its material, made on first use.</summary>
-		public Material material {
-			get { return instance ?? (instance = new Material { color = sharedMaterial != null ? sharedMaterial.color : Color.white }); }
-		}
+		/// <summary>The renderer's own material, made on first use.</summary>
+		public Material material { get { return instance ?? (instance = new Material()); } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -179,7 +175,7 @@ namespace UnityEngine
 		public Sprite sprite;
 	}
 
-	public class Camera : Behaviour { }
+	public class Camera : Component { }
 
 	public class ParticleSystem : Component
 	{
@@ -188,20 +184,16 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class Collider : Component
-	{
-		public bool isTrigger;
-	}
+	public class Collider : Component { }
 
+	/// <summary>A box around the object's position.</summary>
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 
-		internal Vector3 Center() { return transform.position + center; }
 		internal bool Holds(Vector3 p)
 		{
-			Vector3 d = p - Center();
+			Vector3 d = p - transform.position;
 			return Mathf.Abs(d.x) <= size.x / 2 && Mathf.Abs(d.y) <= size.y / 2;
 		}
 	}
@@ -220,7 +212,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit { distance = float.MaxValue };
 			foreach (BoxCollider c in Engine.SceneComponents().OfType<BoxCollider>()) {
-				float d = (c.Center().z - origin.z) * direction.z;
+				float d = (c.transform.position.z - origin.z) * direction.z;
 				if ((layerMask & (1 << c.gameObject.layer)) == 0 || !c.Holds(origin) || d < 0 || d > maxDistance || d >= hit.distance) continue;
 				hit = new RaycastHit { collider = c, transform = c.transform, distance = d };
 			}

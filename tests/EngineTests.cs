@@ -84,6 +84,19 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void EasesShapeTheTweens()
+	{
+		Tweener t = Tween();
+		foreach (var (ease, mid, end) in new[] { (BuEase.linear, 0.5f, 1f), (BuEase.inoutCos, 0.5f, 1f), (BuEase.inCos, 0.2929f, 1f),
+			(BuEase.outCos, 0.7071f, 1f), (BuEase.Sin, 1f, 0f), (BuEase.Const, 1f, 1f) }) {
+			BuAction._Ease f = t._SetEase(ease);
+			Assert.Equal(ease == BuEase.Const ? 1f : 0f, f(0f), 3);
+			Assert.Equal(mid, f(0.5f), 3);
+			Assert.Equal(end, f(1f), 3);
+		}
+	}
+
+	[Fact]
 	public void BuActionStopHaltsTheTweenWhereItIs()
 	{
 		Tweener t = Tween();

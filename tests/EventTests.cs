@@ -24,7 +24,7 @@ public class EventTests
 		Assert.Equal(new[] { "op01", "op02", "op03" }, Object.FindObjectsOfType<BuiItemPicture>().Where(p => p.color.a > 0.99f).Select(p => p.pictureName));
 		World.Keys("Z _1");
 		World.Seconds(2f);
-		Assert.Empty(Object.FindObjectsOfType<BuiItemPicture>().Where(p => p.color.a > 0));
+		Assert.DoesNotContain(Object.FindObjectsOfType<BuiItemPicture>(), p => p.color.a > 0);
 		Assert.True(main.Ffocus);
 
 		World.Keys("_20 DownArrow _20 Z _1");
@@ -77,7 +77,7 @@ public class EventTests
 		World.Keys("Z _10");
 		Assert.False(EventManager.FeventWait);
 		Assert.Equal(1, Count("Key"));
-		Assert.True(World.Log.ToString().Contains("[EventManager]#action npc l,w:2,r"));
+		Assert.Contains("[EventManager]#action npc l,w:2,r", World.Log.ToString());
 		Assert.True(GameObject.Find("theBox").transform.position.y < 16 * 10);
 
 		Greet();
