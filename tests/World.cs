@@ -21,6 +21,7 @@ public static class World
 		Console.SetOut(Log);
 		Runner.Out = Log;
 		if (!keepSaves) {
+			if (SaveDir != null) Directory.Delete(SaveDir, true);
 			SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(SaveDir);
 		}
