@@ -147,15 +147,10 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Nothing is drawn, so a sprite holds nothing.</summary>
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-		{
-			return new Sprite { texture = texture, rect = rect };
-		}
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return new Sprite(); }
 	}
 
 	public class Material : Object

@@ -77,7 +77,7 @@ public class EventTests
 		World.Keys("Z _10");
 		Assert.False(EventManager.FeventWait);
 		Assert.Equal(1, Count("Key"));
-		Assert.Contains("[EventManager]#action npc l,w:2,r", World.Log.ToString());
+		Assert.True(World.Logged("[EventManager]#action npc l,w:2,r"));
 		Assert.True(GameObject.Find("theBox").transform.position.y < 16 * 10);
 
 		Greet();

@@ -59,5 +59,4 @@ public static class World
 	}
 
 	public static bool Logged(string text) { return Log.ToString().Contains(text); }
-	public static string Screen() { return Runner.Screen(); }
 }
