@@ -29,6 +29,15 @@ public class BacklogMenu : BuMonoBehaviour
 		Ffocus = false;
 		mesWin.Hide ();
 	}
+
+	// The menu key is read every frame; MainMenu scrolls at its own pace.
+	void Update ()
+	{
+		if (Ffocus && InputManager.menu) {
+			StopAllCoroutines ();
+			Terminate ();
+		}
+	}
 	
 	IEnumerator MainMenu ()
 	{

@@ -70,8 +70,8 @@ public class BuiMultipageSelect : Bui
 		FocusOn ();
 		// A negative timer delays input until the fade-in is done.
 		waitTimer = -BuiConfig.fadeTime;
-		// If the button was already held when opened, input is ignored until select reports again,
-		// so one press cannot both open and choose.
+		// If the act key was pressed on the frame it opened, input waits for the next frame, so
+		// one press cannot both open and choose.
 		FbuttonDownStart = InputManager.act;
 		cursor.Locate (0, index);
 
@@ -117,7 +117,7 @@ public class BuiMultipageSelect : Bui
 			return;
 		}
 		if (FbuttonDownStart) {
-			if (InputManager.select) {
+			if (!InputManager.act) {
 				FbuttonDownStart = false;
 			} else {
 				return;

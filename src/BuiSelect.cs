@@ -87,7 +87,7 @@ public class BuiSelect : Bui
 			return;
 		}
 		if (FbuttonDownStart) {
-			if (InputManager.select) {
+			if (!InputManager.act) {
 				FbuttonDownStart = false;
 			} else {
 				return;

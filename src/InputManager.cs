@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's keys. Arrows move; Z acts while held and selects when pressed; X opens the menu and
+/// The game's keys. Arrows move; Z acts and selects when pressed; X opens the menu and
 /// cancels; C uses the equipped item; A opens the backlog; S hides the message window;
 /// LeftControl skips and LeftShift dashes while held.
 /// </summary>
 public static class InputManager
 {
-	public static bool act { get { return Input.GetKey (KeyCode.Z); } }
+	public static bool act { get { return Input.GetKeyDown (KeyCode.Z); } }
 	public static bool select { get { return Input.GetKeyDown (KeyCode.Z); } }
 	public static bool menu { get { return Input.GetKeyDown (KeyCode.X); } }
 	public static bool item { get { return Input.GetKeyDown (KeyCode.C); } }

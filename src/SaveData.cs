@@ -128,6 +128,7 @@ public class SaveData
 		foreach (string e in names) {
 			list.Add (Path.GetFileName (e));
 		}
+		list.Sort (StringComparer.Ordinal);
 		return list.ToArray ();
 	}
 

@@ -50,7 +50,7 @@ namespace UnityEngine
 			Application.loadedLevelName = string.Empty;
 		}
 
-		/// <summary>One frame: level load, Start, Update, coroutines, LateUpdate, triggers, destroys.</summary>
+		/// <summary>One frame: level load, Start, triggers, Update, coroutines, LateUpdate, destroys.</summary>
 		public static void Frame(IEnumerable<KeyCode> keys = null)
 		{
 			if (Quitted) return;
@@ -71,6 +71,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			Triggers();
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (Live(b) && b.started) Call(b, "Update");
 			int count = coroutines.Count;
 			for (int i = 0; i < count; i++) {
@@ -78,7 +79,6 @@ namespace UnityEngine
 				if (!c.done && !c.waiting && c.resumeFrame <= Time.frameCount) Step(c);
 			}
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (Live(b) && b.started) Call(b, "LateUpdate");
-			Triggers();
 			foreach (var d in destroyQueue.ToArray()) {
 				if (d.Value <= Time.time + 0.0001f) {
 					destroyQueue.Remove(d);

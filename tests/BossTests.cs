@@ -60,6 +60,7 @@ public class BossTests
 		Assert.Equal(gold + 300, p.gold);
 		Assert.Equal(60, p.exp);
 		Assert.True(GameState.Instance.GetKeyBool("L1_bossA"));
+		Assert.Equal(1, p.items[6].count);
 		Assert.True(GameObject.Find("towerDoor") == null);
 		Assert.True(bar == null);
 		World.Keys("_40 Z _80");

@@ -37,15 +37,18 @@ public class EventTests
 		World.Start("op1");
 		World.Teleport(12, 2);
 		GameManager.instance.NewSave();
+		World.Teleport(20, 2);
+		GameManager.instance.NewSave();
+		GameManager.instance.NewSave();
 		World.Start("title", 40, true);
 		StartMenu menu = World.Find<StartMenu>("startMenu");
 		Assert.Equal("START\nLOAD\nCG\nQUIT\n", Text(menu.mainSel.itemLabel));
-		World.Keys("_20 DownArrow _20 Z _20");
-		Assert.Equal(" SaveData00\n", Text(menu.itemSel.itemLabel));
+		World.Keys("_20 DownArrow*6 _20 Z*6 _20");
+		Assert.Equal(" SaveData00\n SaveData01\n SaveData02\n", Text(menu.itemSel.itemLabel));
 		Assert.StartsWith("LV:1\n", Text(menu.helpWin.help));
-		World.Keys("Z _150");
+		World.Keys("DownArrow*6 _20 Z*6 _150");
 		Assert.Equal("op1", Application.loadedLevelName);
-		Assert.Equal((12, 2), World.Tile(P));
+		Assert.Equal((20, 2), World.Tile(P));
 
 		World.Start("title", 40);
 		World.Keys("Z _100");
@@ -57,7 +60,7 @@ public class EventTests
 	static void Greet()
 	{
 		World.Teleport(3, 9);
-		World.Keys("Z _60");
+		World.Keys("Z*6 _60");
 	}
 
 	[Fact]
@@ -70,11 +73,12 @@ public class EventTests
 		Greet();
 		Assert.True(EventManager.FeventWait);
 		Vector3 walker = Object.FindObjectsOfType<EnemyActor>().First(e => e.name == "enemyB").transform.position;
-		World.Keys("Z _10 Z _60 Z _100");
+		World.Keys("Z*6 _10 Z*6 _60 Z*6 _100");
 		Assert.True(EventManager.FeventWait);
 		Assert.Equal(walker, Object.FindObjectsOfType<EnemyActor>().First(e => e.name == "enemyB").transform.position);
 		Assert.Equal("あれ？はこがうごいたみたいだ。", Message);
-		World.Keys("Z _10");
+		// The Z that closes the last page, still held, does not start the talk again.
+		World.Keys("Z*6 _10");
 		Assert.False(EventManager.FeventWait);
 		Assert.Equal(1, Count("Key"));
 		Assert.True(World.Logged("[EventManager]#action npc l,w:2,r"));
@@ -121,19 +125,25 @@ public class EventTests
 	{
 		World.Start("op1");
 		Greet();
-		World.Keys("Z _10 X _10 Z _30");
+		World.Keys("Z*6 _10 X*6 _10 Z*6 _30");
 		Assert.False(EventManager.FeventWait);
-		World.Keys("A _10");
+		World.Keys("A*6 _10");
 		BacklogMenu log = World.Find<BacklogMenu>("backlogMenu");
 		Assert.True(log.Ffocus);
 		Assert.Equal("\nこんにちは、たびのひと。このさきのと\nびらにはかぎがかかっているよ。\n\nきをつけてね。\n", Text(log.mesWin.mes));
 		float bottom = log.mes.localPosition.y;
 		World.Keys("UpArrow*10");
 		Assert.True(log.mes.localPosition.y < bottom);
-		// The backlog looks at the keys every few frames.
-		for (int i = 0; i < 4 && log.Ffocus; i++) World.Keys("X _1");
-		World.Idle(5);
+		World.Keys("X");
 		Assert.False(log.Ffocus);
+		// One X press closes it, whatever the frame it comes on.
+		for (int i = 1; i < 4; i++) {
+			World.Keys("A*6 _" + i);
+			Assert.True(log.Ffocus);
+			World.Keys("X");
+			Assert.False(log.Ffocus);
+		}
+		World.Idle(5);
 		Assert.False(EventManager.FeventWait);
 	}
 
@@ -143,33 +153,39 @@ public class EventTests
 		World.Start("op1");
 		ShopMenu shop = World.Find<ShopMenu>("shopMenu");
 		World.Teleport(5, 9);
-		World.Keys("Z _40 Z _20");
+		World.Keys("Z*6 _40 Z*6 _20");
 		Assert.Equal("BUY\nSELL\n", Text(shop.mainSel.itemLabel));
-		World.Keys("Z _20");
-		Assert.StartsWith("RedPotion        20G\nweapon1         100G\n", Text(shop.buySel.itemLabel));
-		// A menu opened by a Z press takes arrows and X only after the next Z; an arrow held with
-		// that Z lets it go without choosing.
-		World.Keys("Z _20 Z _20");
-		Assert.Equal(80, P.gold);
+		World.Keys("Z*6 _20");
+		Assert.StartsWith("Elixir          500G\nRedPotion        20G\nBlackPotion      30G\nWing             50G\n", Text(shop.buySel.itemLabel));
+		World.Keys("DownArrow*6 _20 DownArrow*6 _20 DownArrow*6 _20 Z*6 _20 Z*6 _20");
+		Assert.Equal(50, P.gold);
+		Assert.Equal(1, Count("Wing"));
+		// A list set up on the frame of a Z press takes the arrows and X once Z is let go.
+		World.Keys("DownArrow*6 _20");
+		Assert.Equal(1, shop.countSel.Index());
+		World.Keys("X*6 _20");
+		Assert.True(shop.buySel.Ffocus);
+		World.Keys("UpArrow*6 _20 UpArrow*6 _20 Z*6 _20 UpArrow*6 _20 Z*6 _20");
+		Assert.Equal(30, P.gold);
 		Assert.Equal(1, Count("RedPotion"));
-		World.Keys("DownArrow+Z _20 DownArrow _20 Z _20");
-		Assert.Equal(0, P.gold);
-		Assert.Equal(5, Count("RedPotion"));
+		World.Keys("DownArrow*6 _20 DownArrow*6 _20 Z*6 _20");
+		Assert.Equal(10, P.gold);
+		Assert.Equal(2, Count("RedPotion"));
 
 		P.AddGold(100000);
-		World.Keys("DownArrow+Z _20 DownArrow _20 DownArrow _20 Z _20");
+		World.Keys("DownArrow*6 _20 Z*6 _20");
 		Assert.Equal(999, Count("RedPotion"));
-		Assert.Equal(100000 - 994 * 20, P.gold);
+		Assert.Equal(100010 - 997 * 20, P.gold);
 
 		GameManager.instance.ItemGetByName("weapon1");
 		GameManager.instance.ItemGetByName("armor1");
 		P.EquipItem(P.items[7]);
-		World.Keys("DownArrow+Z _20 X _20 X _20 DownArrow _20 Z _20");
-		Assert.Equal("RedPotion        999\narmor1             1\n", Text(shop.sellSel.itemLabel));
-		World.Keys("Z _20 Z _20");
+		World.Keys("X*6 _20 X*6 _20 DownArrow*6 _20 Z*6 _20");
+		Assert.Equal("RedPotion        999\nWing               1\narmor1             1\n", Text(shop.sellSel.itemLabel));
+		World.Keys("Z*6 _20 Z*6 _20");
 		Assert.Equal(0, Count("RedPotion"));
-		Assert.Equal(100000 - 994 * 20 + 999 * 10, P.gold);
-		World.Keys("DownArrow+Z _20 X _20 X _20 X _20 Z _30");
+		Assert.Equal(100010 - 997 * 20 + 999 * 10, P.gold);
+		World.Keys("X*6 _20 X*6 _20 X*6 _20 Z*6 _30");
 		Assert.False(shop.Ffocus);
 		Assert.False(EventManager.FeventWait);
 	}
