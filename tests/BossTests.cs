@@ -6,21 +6,22 @@ using Xunit;
 public class BossTests
 {
 	[Theory]
-	[InlineData('A', true, true)]
-	[InlineData('B', true, true)]
-	[InlineData('C', true, false)]
-	[InlineData('D', true, false)]
-	[InlineData('E', true, false)]
-	[InlineData('F', true, false)]
-	[InlineData('G', false, false)]
-	[InlineData('H', true, false)]
-	[InlineData('I', true, false)]
-	[InlineData('J', true, false)]
-	[InlineData('K', true, false)]
-	[InlineData('L', false, false)]
-	[InlineData('M', false, false)]
-	[InlineData('Z', true, false)]
-	public void EachBossRunsItsRoutine(char letter, bool moves, bool windows)
+	[InlineData("A", true, true)]
+	[InlineData("B", true, true)]
+	[InlineData("C", true, false)]
+	[InlineData("D", true, false)]
+	[InlineData("E", true, false)]
+	[InlineData("F", true, false)]
+	[InlineData("G", false, false)]
+	[InlineData("H", true, false)]
+	[InlineData("I", true, false)]
+	[InlineData("J", true, false)]
+	[InlineData("K", true, false)]
+	[InlineData("L", false, false)]
+	[InlineData("M", false, false)]
+	[InlineData("Z", true, false)]
+	[InlineData("", true, true)]
+	public void EachBossRunsItsRoutine(string letter, bool moves, bool windows)
 	{
 		World.Start("boss" + letter);
 		World.Player.hp = 9999;
@@ -36,7 +37,7 @@ public class BossTests
 		Assert.Equal(moves, moved);
 		Assert.Equal(windows, critical);
 		Assert.Equal(windows, weak);
-		if (letter == 'G') {
+		if (letter == "G") {
 			Assert.Equal("bossG_L", boss.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
 			World.Teleport(23, 2);
 			Assert.Equal("bossG_Hit", boss.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);

@@ -63,12 +63,14 @@ public class FieldTests
 		World.Teleport(28, 2);
 		Assert.Equal(416f, cam.position.x);
 
+		// The shake moves Main Camera around the rig, whose tracing does not undo it.
 		Vector3 rest = cam.position;
 		Gm.CamShake(0.5f);
 		bool moved = false;
 		for (int i = 0; i < 20; i++) {
 			World.Idle(1);
 			moved |= cam.position != rest;
+			Assert.Equal(rest, cam.parent.position);
 		}
 		Assert.True(moved);
 		World.Seconds(0.5f);
