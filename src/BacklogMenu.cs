@@ -29,15 +29,6 @@ public class BacklogMenu : BuMonoBehaviour
 		Ffocus = false;
 		mesWin.Hide ();
 	}
-
-	// The menu key is read every frame; MainMenu scrolls at its own pace.
-	void Update ()
-	{
-		if (Ffocus && InputManager.menu) {
-			StopAllCoroutines ();
-			Terminate ();
-		}
-	}
 	
 	IEnumerator MainMenu ()
 	{
@@ -52,7 +43,10 @@ public class BacklogMenu : BuMonoBehaviour
 			if (InputManager.menu) {
 				break;
 			}
-			yield return Sleep2 (0.05f);
+			// The scroll keeps its pace; the menu key is read on every frame.
+			for (float t = 0f; t < 0.05f && !InputManager.menu; t += Time.deltaTime) {
+				yield return null;
+			}
 		}
 		Terminate ();
 	}

@@ -138,7 +138,7 @@ public class EventTests
 		Assert.False(log.Ffocus);
 		// One X press closes it, whatever the frame it comes on.
 		for (int i = 1; i < 4; i++) {
-			World.Keys("A*6 _" + i);
+			World.Keys("_10 A*6 _" + i);
 			Assert.True(log.Ffocus);
 			World.Keys("X");
 			Assert.False(log.Ffocus);
