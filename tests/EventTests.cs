@@ -160,7 +160,7 @@ public class EventTests
 		World.Keys("DownArrow*6 _20 DownArrow*6 _20 DownArrow*6 _20 Z*6 _20 Z*6 _20");
 		Assert.Equal(50, P.gold);
 		Assert.Equal(1, Count("Wing"));
-		// A list set up on the frame of a Z press takes the arrows and X once Z is let go.
+		// A list set up on the frame of a Z press still takes the arrows and X.
 		World.Keys("DownArrow*6 _20");
 		Assert.Equal(1, shop.countSel.Index());
 		World.Keys("X*6 _20");
