@@ -44,8 +44,8 @@ public class BossController : Controller {
 		seq.Add (new BuWait (0.5f));
 		seq.Add (new BuMoveBy (2f, R * 4));
 		seq.Add (new BuWait (0.5f));
-		seq.Add (new BuJumpBy (2f, R * 4, 32));
 		seq.Add (new BuCall (() => {SendMessage ("SetCritical", true);}));
+		seq.Add (new BuJumpBy (2f, R * 4, 32));
 		seq.Add (new BuCall (() => {gm.CamShakeS (0.5f);}));
 		seq.Add (new BuCall (() => {SendMessage ("SetCritical", false);}));
 		seq.Add (new BuCall (() => {SendMessage ("SetWeak", true);}));

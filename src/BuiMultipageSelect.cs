@@ -143,8 +143,7 @@ public class BuiMultipageSelect : Bui
 		if (InputManager.menu) {
 			SoundManager.Se("cursor");
 			FocusOff ();
-			// Cancel stores the row within the page, not the absolute index.
-			oldIndex = index;
+			oldIndex = index+page*itemParPage;
 
 			return;
 		}

@@ -129,6 +129,8 @@ public class GameState : MonoBehaviour {
 		dicBool.Clear();
 		dicInt.Clear();
 		dicString.Clear();
+		foreach( ItemEntity ie in items.Values ) { ie.count = 0; }
+		backlog.Clear();
 		equip.Setup();
 
 		hp    = 10;

@@ -161,6 +161,7 @@ public class ShopMenu : BuMonoBehaviour
 				int sum = i.gold * buyCount;
 				if (sum > playerActor.gold) {
 					buyCount = playerActor.gold / i.gold;
+					sum = i.gold * buyCount;
 				}
 				goldWin.Setup (playerActor.gold, sum, buyCount + pCount, pCount);
 				yield return Sleep ();

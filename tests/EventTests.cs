@@ -213,6 +213,12 @@ public class EventTests
 		P.Dead();
 		World.Keys("_30 Z _80");
 		Assert.Equal("title", Application.loadedLevelName);
+
+		// A new game from the title starts with nothing held and an empty backlog.
+		World.Keys("_40 Z*6 _100");
+		Assert.Equal("op1", Application.loadedLevelName);
+		Assert.Equal(0, Count("Dsring"));
+		Assert.DoesNotContain(GameState.Instance.backlog, t => t.Contains("ちからつきた"));
 	}
 
 	[Fact]
