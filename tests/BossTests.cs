@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the bosses of the tower levels.</summary>
+/// <summary>The bosses of the tower levels.</summary>
 public class BossTests
 {
 	[Theory]

@@ -11,7 +11,7 @@ public class Tweener : BuAction
 	public void Stop() { BuActionStop(); }
 }
 
-/// <summary>Job 21 (pause, tweens, move scripts) and the engine rules the other jobs rest on.</summary>
+/// <summary>Pause, tweens, move scripts and the engine rules the game rests on.</summary>
 public class EngineTests
 {
 	static Tweener Tween() { return World.Bare("tween").AddComponent<Tweener>(); }

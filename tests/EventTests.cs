@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2, 10 to 13 and 15: what the scenarios play.</summary>
+/// <summary>What the scenarios play: the title, backlog, events, messages, shop and death.</summary>
 public class EventTests
 {
 	static PlayerActor P { get { return World.Player; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 3 to 8 and 17 to 19 in the host's levels.</summary>
+/// <summary>Start, walking, camera, fights, enemies, levels, items, HUD, bullets and scene pieces in the host's levels.</summary>
 public class FieldTests
 {
 	static GameManager Gm { get { return GameManager.instance; } }

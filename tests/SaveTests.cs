@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: save files and loading them.</summary>
+/// <summary>Save files and loading them.</summary>
 public class SaveTests
 {
 	[Fact]

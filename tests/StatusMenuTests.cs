@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: the status menu.</summary>
+/// <summary>The status menu.</summary>
 public class StatusMenuTests
 {
 	static string Text(Component c) { return c.GetComponent<tk2dTextMesh>().committed; }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: the Bui widgets as the menus use them.</summary>
+/// <summary>The Bui widgets as the menus use them.</summary>
 public class WidgetTests
 {
 	static string Text(BuiItemLabel l) { return l.GetComponent<tk2dTextMesh>().committed; }
