@@ -46,12 +46,12 @@ public class BossControllerA : Controller {
 	/// The two effect offsets mirror each other in x (-28 and 28), matching the slam facing left or
 	/// right; each effect is destroyed after 3 seconds.
 	/// </summary>
-	void CreateFx1() {
+	void CreateFxLeft() {
         SoundManager.Se("bossDead");
         GameObject bf = (GameObject)Instantiate (fx, transform.position + new Vector3(-28, -40, -100), Quaternion.Euler (new Vector3 (-90, 0, 0)));
 		Destroy (bf, 3);
 	}
-	void CreateFx2() {
+	void CreateFxRight() {
         SoundManager.Se("bossDead");
         GameObject bf = (GameObject)Instantiate (fx, transform.position + new Vector3(28, -40, -100), Quaternion.Euler (new Vector3 (-90, 0, 0)));
 		Destroy (bf, 3);
@@ -81,7 +81,7 @@ public class BossControllerA : Controller {
 		// SetCritical is true only for the slam frame, the window where contact hurts the player
 		// most; the weak window opens 1.5 seconds later for 2 seconds.
 		seqL.Add (new BuCall (() => {SendMessage ("SetCritical", true);}));
-		seqL.Add (new BuCall (() => {CreateFx1 ();}));
+		seqL.Add (new BuCall (() => {CreateFxLeft ();}));
 		seqL.Add (new BuCall (() => {gm.CamShakeS (0.5f);}));
 		seqL.Add (new BuCall (() => {SendMessage ("SetCritical", false);}));
 		seqL.Add (new BuWait (1.5f));
@@ -105,7 +105,7 @@ public class BossControllerA : Controller {
 		seqR.Add (new BuCall (() => {SendMessage ("ChangeAnimation", "bossA_RA");}));
 		seqR.Add (new BuWait (1.5f));
 		seqR.Add (new BuCall (() => {SendMessage ("SetCritical", true);}));
-		seqR.Add (new BuCall (() => {CreateFx2 ();}));
+		seqR.Add (new BuCall (() => {CreateFxRight ();}));
 		seqR.Add (new BuCall (() => {gm.CamShakeS (0.5f);}));
 		seqR.Add (new BuCall (() => {SendMessage ("SetCritical", false);}));
 		seqR.Add (new BuWait (1.5f));

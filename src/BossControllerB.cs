@@ -35,7 +35,7 @@ public class BossControllerB : Controller {
         base.Start ();
 	}
 
-	void CreateFx1() {
+	void CreateFx() {
         SoundManager.Se("bossDead");
         GameObject bf = (GameObject)Instantiate (fx, transform.position + new Vector3(0, -20, -100), Quaternion.Euler (new Vector3 (-90, 0, 0)));
 		Destroy (bf, 3);
@@ -51,7 +51,7 @@ public class BossControllerB : Controller {
 		// only after the landing effect.
 		seqL.Add (new BuCall (() => {SendMessage ("SetCritical", true);}));
 		seqL.Add (new BuJumpBy (1f, L * 2, 40));
-		seqL.Add (new BuCall (() => {CreateFx1 ();}));
+		seqL.Add (new BuCall (() => {CreateFx ();}));
 		seqL.Add (new BuCall (() => {SendMessage ("SetCritical", false);}));
 		seqL.Add (new BuCall (() => {SendMessage ("SetWeak", true);}));
 		seqL.Add (new BuWait (1f));
@@ -62,7 +62,7 @@ public class BossControllerB : Controller {
 		BuSequence seqR = new BuSequence ();
 		seqR.Add (new BuCall (() => {SendMessage ("SetCritical", true);}));
 		seqR.Add (new BuJumpBy (1f, R * 2, 40));
-		seqR.Add (new BuCall (() => {CreateFx1 ();}));
+		seqR.Add (new BuCall (() => {CreateFx ();}));
 		seqR.Add (new BuCall (() => {SendMessage ("SetCritical", false);}));
 		seqR.Add (new BuCall (() => {SendMessage ("SetWeak", true);}));
 		seqR.Add (new BuWait (1f));

@@ -35,7 +35,7 @@ public class BossControllerC : Controller {
         base.Start ();
 	}
 
-	void CreateFx1() {
+	void CreateFx() {
         SoundManager.Se("bossDead");
         GameObject bf = (GameObject)Instantiate (fx, transform.position + new Vector3(0, -20, -100), Quaternion.Euler (new Vector3 (-90, 0, 0)));
 		Destroy (bf, 3);

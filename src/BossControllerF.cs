@@ -64,7 +64,7 @@ public class BossControllerF : Controller
 	/// <summary>
 	/// テスト用!! 発光エフェクトを自分生成。
 	/// </summary>
-	private void CreateFx1(){
+	private void CreateFx(){
 		SoundManager.Se ("open");
 		var f = (GameObject)Instantiate(
 			fx,
@@ -93,7 +93,7 @@ public class BossControllerF : Controller
 		// 左に
 		BuSequence seqL = new BuSequence ();
 		// 発光エフェクトを生成
-		seqL.Add (new BuCall (CreateFx1));
+		seqL.Add (new BuCall (CreateFx));
 		// 右モーション
 		seqL.Add (new BuCall (() => {
 			SendMessage ("ChangeAnimation", "bossF_L1");
@@ -101,11 +101,11 @@ public class BossControllerF : Controller
 		// ゆっくり大ジャンプして10マス左に移動
 		seqL.Add (new BuJumpBy (mt * 2f, L * 3f, 80));
 		// 発光エフェクトを生成
-		seqL.Add (new BuCall (CreateFx1));
+		seqL.Add (new BuCall (CreateFx));
 		// その場に小ジャンプ
 		seqL.Add (new BuJumpBy (mt * 0.5f, L, 12));
 		// 発光エフェクトを生成
-		seqL.Add (new BuCall (CreateFx1));
+		seqL.Add (new BuCall (CreateFx));
 		// Four 0.2 second waits alternate L1 and L0, about 0.8 seconds of blinking before the
 		// sequence ends.
 		seqL.Add (new BuWait (0.2f));
@@ -131,14 +131,14 @@ public class BossControllerF : Controller
 
 		// 右に
 		BuSequence seqR = new BuSequence ();
-		seqR.Add (new BuCall (CreateFx1));	// 発光エフェクトを生成
+		seqR.Add (new BuCall (CreateFx));	// 発光エフェクトを生成
 		seqR.Add (new BuCall (() => {
 			SendMessage ("ChangeAnimation", "bossF_L1");
 		}));
 		seqR.Add (new BuJumpBy (mt * 2f, R * 3f, 80));
-		seqR.Add (new BuCall (CreateFx1));
+		seqR.Add (new BuCall (CreateFx));
 		seqR.Add (new BuJumpBy (mt * 0.5f, R, 12));
-		seqR.Add (new BuCall (CreateFx1));
+		seqR.Add (new BuCall (CreateFx));
 		seqR.Add (new BuWait (0.2f));
 		seqR.Add (new BuCall (() => {
 			SendMessage ("ChangeAnimation", "bossF_L0");

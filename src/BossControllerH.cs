@@ -60,7 +60,7 @@ public class BossControllerH : Controller
 	/// <summary>
 	/// テスト用!! 発光エフェクトを自分生成。
 	/// </summary>
-	private void CreateFx1(){
+	private void CreateFx(){
 		SoundManager.Se ("bossDead");
 		var f = (GameObject)Instantiate(
 			fx,
@@ -95,7 +95,7 @@ public class BossControllerH : Controller
 		// ゆっくり大ジャンプして10マス左に移動
 		seqL.Add (new BuJumpBy (1.3f, L, 40));
 		// 発光エフェクトを生成
-		seqL.Add (new BuCall (CreateFx1));
+		seqL.Add (new BuCall (CreateFx));
 		// time
 		seqL.Add (new BuWait (1.8f));
 		// move
@@ -108,7 +108,7 @@ public class BossControllerH : Controller
 		BuSequence seqR = new BuSequence ();
 		seqR.Add (new BuWait (0.5f));
 		seqR.Add (new BuJumpBy (1.3f, R, 40));
-		seqR.Add (new BuCall (CreateFx1));
+		seqR.Add (new BuCall (CreateFx));
 		// time
 		seqR.Add (new BuWait (1.8f));
 		// move

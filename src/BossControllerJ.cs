@@ -60,7 +60,7 @@ public class BossControllerJ : Controller
 	/// <summary>
 	/// テスト用!! 発光エフェクトを自分生成。
 	/// </summary>
-	private void CreateFx1(){
+	private void CreateFx(){
 		SoundManager.Se ("bossDead");
 		var f = (GameObject)Instantiate(
 			fx,
@@ -94,7 +94,7 @@ public class BossControllerJ : Controller
 		// effect timer.
 		BuSequence subseq = new BuSequence ();
 		subseq.Add (new BuWait (0.8f));
-		subseq.Add (new BuCall (CreateFx1));
+		subseq.Add (new BuCall (CreateFx));
 		pL.Add (subseq);
 
 		// ジャンプして10マス左に移動

@@ -60,7 +60,7 @@ public class BossControllerZ : Controller
 	/// <summary>
 	/// テスト用!! 発光エフェクトを自分生成。
 	/// </summary>
-	private void CreateFx1(){
+	private void CreateFx(){
 		SoundManager.Se ("bossDead");
 		var f = (GameObject)Instantiate(
 			fx,

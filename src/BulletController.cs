@@ -33,7 +33,7 @@ public class BulletController : BuAction
 		}
 	}
 
-	private void M1(){
+	private void FlyLeft(){
 		BuSequence seq = new BuSequence ();
 		// Flies 128 units left over 3 seconds, then sends Dead so the bullet removes itself.
 		seq.Add (new BuMoveBy (3f,new Vector3(-128,0,0)));
@@ -49,6 +49,6 @@ public class BulletController : BuAction
 	/// 初期化
 	/// </summary> 
 	private void Start(){
-		M1 ();
+		FlyLeft ();
 	}
 }

@@ -16,7 +16,7 @@ public class HudBoss : BuMonoBehaviour {
 			return;
 		}
 		// hp ratio times 240 pixels of bar width; the mask starts at x 120.
-		float ofsHp = (float)bossActor.hp / (float)bossActor.maxhp * 240f;
+		float ofsHp = (float)bossActor.hp / bossActor.maxhp * 240f;
 		maskHp.localPosition = new Vector3(120.0f + ofsHp,82.0f,0.0f);
 	}
 }

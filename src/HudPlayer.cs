@@ -15,15 +15,15 @@ public class HudPlayer : BuMonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Bars shift a mask by ratio times width: 88 for hp, 42 for krm and experience.
-		float ofs = (float)playerActor.hp / (float)playerActor.maxhp * 88f;
+		float ofs = (float)playerActor.hp / playerActor.maxhp * 88f;
 		maskHp.localPosition = new Vector3(133.0f + ofs,-86.0f,0.0f);
 
 		ofs = playerActor.KrmRate()  * 42f;
 		maskKrm.localPosition = new Vector3(133.0f + ofs,-80.0f,0.0f);
 
-		float prev = (float)playerActor.prevExp;
-		float next = (float)playerActor.nextExp;
-		float exp = (float)playerActor.exp - prev;
+		float prev = playerActor.prevExp;
+		float next = playerActor.nextExp;
+		float exp = playerActor.exp - prev;
 		// Equal thresholds would divide by zero, so the bar stays empty.
 		if(next == prev){
 			ofs = 0;

@@ -179,7 +179,7 @@ public class PlayerActor : Actor
 	/// 0..1 fill of krm; maxkrm of zero gives NaN or infinity.
 	/// </summary>
 	public float KrmRate(){
-		return (float)krm / (float)maxkrm;
+		return (float)krm / maxkrm;
 	}
 	public void AddHp(int h){
 		hp = Mathf.Clamp(hp + h,0,maxhp);
@@ -286,7 +286,7 @@ public class PlayerActor : Actor
 			Fcritical = false;
 		}
 	}
-	void Debug2(){
+	void DebugKeys(){
 		if(Input.GetKeyUp(KeyCode.J)){
 			for(int i=0;i<28;i++){
 				gm.ItemGetById(i);
@@ -307,7 +307,7 @@ public class PlayerActor : Actor
 			hp = gm.PlayerHp(lv);
 		}
 	}
-	void Debug1(){
+	void ShowDebugText(){
 		string debugText = string.Empty;
 		debugText += " LV:" + lv
 				+ " HP:" + hp

@@ -14,11 +14,11 @@ public class PlayerController : Controller
 		switch(other.gameObject.tag)
 		{
 		case "enemy":
+			// Touching an enemy attacks it and ends Wing flight.
 			SendMessage("Attack",other.gameObject);
 			pa.Ffly = false;
 			break;
 		case "item":
-			// Touching an enemy attacks it and ends Wing flight.
 			other.gameObject.SendMessage("GetItem");
 			break;
 			case "event":
