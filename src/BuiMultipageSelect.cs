@@ -147,7 +147,7 @@ public class BuiMultipageSelect : Bui
 
 			return;
 		}
-		bool f = false;
+		bool moved = false;
 		switch (InputManager.dir4) {
 		case Dir8.Down:
 			index++;
@@ -161,7 +161,7 @@ public class BuiMultipageSelect : Bui
 				SetItem();
 
 			}
-			f = true;		
+			moved = true;		
 			break;
 		case Dir8.Up:
 			index--;
@@ -175,7 +175,7 @@ public class BuiMultipageSelect : Bui
 				SetItem();
 				
 			}
-			f = true;		
+			moved = true;		
 			break;
 		case Dir8.Right:
 			SoundManager.Se("cursor");
@@ -185,7 +185,7 @@ public class BuiMultipageSelect : Bui
 			index = Mathf.Min (index, itemSize - page * itemParPage-1);
 			index = Mathf.Max (index, 0);
 			SetItem ();
-			f = true;		
+			moved = true;		
 			break;
 		case Dir8.Left:
 			SoundManager.Se("cursor");
@@ -194,14 +194,14 @@ public class BuiMultipageSelect : Bui
 			index = Mathf.Min (index, itemSize - page * itemParPage-1);
 			index = Mathf.Max (index, 0);
 			SetItem ();
-			f = true;		
+			moved = true;		
 			
 			break;
 		}
 		
 		cursor.Locate (0, index);
 
-		if (f) {
+		if (moved) {
 			waitTimer = 0f;
 		}
 

@@ -120,7 +120,7 @@ public class BuiSelect : Bui
 
 			return;
 		}
-		int oldindex=index;
+		int prevIndex=index;
 		switch (InputManager.dir4) {
 		case Dir8.Down:
 			index++;
@@ -139,7 +139,7 @@ public class BuiSelect : Bui
 		cursor.Locate (0, index);
 		
 		// The repeat delay restarts only when the cursor actually moved.
-		if (index != oldindex) {
+		if (index != prevIndex) {
 			waitTimer = 0f;
 		}
 	}

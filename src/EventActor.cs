@@ -13,7 +13,7 @@ public class EventActor : Actor {
 		if(ev.triggerKind == TriggerKind.self) EventTrigger();
 	}	
 	public void EventActTrigger(){
-		if(ev.triggerKind == TriggerKind.action) EventTrigger();
+		if(ev.triggerKind == TriggerKind.act) EventTrigger();
 	}
 	/// <summary>
 	/// Fires at most once until Terminate resets it, and never during another event.
@@ -72,9 +72,7 @@ public class EventActor : Actor {
 	
 	void OnValidate(){
 		// Slashes replaced so the object name has no path separators.
-		string _name = eventName.Replace("/","_");
-		name = _name;
-		return;
+		name = eventName.Replace("/","_");
 	}
 	
 }

@@ -1,12 +1,10 @@
 /// <summary>
-/// How an event starts: act beside it (action is another name of act), touch it (self), or at
-/// level start (auto).
+/// How an event starts: the act key beside it (act), touching it (self), or level start (auto).
 /// </summary>
 public enum TriggerKind
 {
 	none,
 	act,
-	action = act,
 	self,
 	auto
 }

@@ -60,7 +60,7 @@ public class RuleTests
 		Assert.Null(GameManager.instance.CreateEventEntity("nothing"));
 
 		EventEntity inspector = ScriptableObject.CreateInstance<EventEntity>();
-		inspector.Initialize("nothing", TriggerKind.action, AiKind.stop, true, true);
+		inspector.Initialize("nothing", TriggerKind.act, AiKind.stop, true, true);
 		Assert.Equal(new[] { string.Empty }, inspector.message);
 		Assert.Equal(TriggerKind.act, inspector.triggerKind);
 	}
