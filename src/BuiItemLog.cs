@@ -68,8 +68,8 @@ public class BuiItemLog : BuiItem{
         pos = 0;
         text += "\n";
         ++lineCount;
-        //Indent after the parenthesis.
-        if(message[0] == 12300){
+        //Indent after the opening bracket.
+        if(message[0] == '「'){
           message = message.Insert(index,"  ");
         }
       }

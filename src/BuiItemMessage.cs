@@ -81,8 +81,8 @@ public class BuiItemMessage : BuiItem{
       if(pos >= lineWidth && kinsoku.IndexOf(message[index]) == -1){
         pos = 0;
         text += "\n";
-        //Indent after the parenthesis.
-        if(message[0] == 12300){
+        //Indent after the opening bracket.
+        if(message[0] == '「'){
           message = message.Insert(index,"  ");
         }
       }

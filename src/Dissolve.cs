@@ -68,7 +68,7 @@ public class Dissolve : BuMonoBehaviour{
 
     public void Fadeout(Color c){
       Ffocus = true;
-      StopCoroutine("_Fadein");;
+      StopCoroutine("_Fadein");
       StopCoroutine("_Fadeout");
       StartCoroutine("_Fadeout",c);
     }

@@ -377,9 +377,9 @@ public class PlayerCharacter : Character
 		while(EventManager.FeventWait){yield return Sleep();}
 		SoundManager.Se("levelup");
 		pc.Show();
-		Color mutekiColor = new Color(0.9f,0.8f,0.2f,1f);
+		Color levelupColor = new Color(0.9f,0.8f,0.2f,1f);
 		for(int i=0;i<5;i++){
-			sprite.color = mutekiColor;
+			sprite.color = levelupColor;
 			yield return Sleep(0.1f);
 			sprite.color = Color.gray;
 			yield return Sleep(0.1f);
